@@ -1,0 +1,54 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class HedgehogCircularMove : MonoBehaviour
+{
+    public Vector3[] moveToCoords;
+    public float moveSpeed = 2f;
+    public float flippedXLocalScaleValue = 1f;
+    public bool rotateRight = true;
+
+    private Transform thisTransform;
+    private int coordToMoveToIndex = 1;
+    private bool isEnd = false;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        thisTransform = transform;
+
+        MoveCircularry();
+    }
+
+    private void MoveCircularry()
+    {
+        if (isEnd)
+            return;
+
+        thisTransform.DOMove(moveToCoords[coordToMoveToIndex], moveSpeed).SetEase(Ease.Linear).OnComplete(() =>
+        {
+            coordToMoveToIndex++;
+            if (coordToMoveToIndex >= moveToCoords.Length)
+            {
+                coordToMoveToIndex = 0;
+            }
+
+            if (rotateRight)
+            {
+                thisTransform.Rotate(Vector3.forward, 90);
+            }
+            else
+            {
+                thisTransform.Rotate(Vector3.back, 90);
+            }
+
+            MoveCircularry();
+        });
+    }
+
+    public void StopMoving()
+    {
+        isEnd = true;
+        thisTransform.DOKill();
+    }
+}
