@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using SelbeRio;
-using SelbeRio.GameUtil;
+using EduUtils;
+using EduUtils.GameUtil;
 using UnityEngine;
-using Events = SelbeRio.Events;
+using Events = EduUtils.Events;
 
 public class PipeGameLevel : MonoBehaviour
 {

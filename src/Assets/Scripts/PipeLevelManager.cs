@@ -1,9 +1,9 @@
-using SelbeRio;
-using SelbeRio.GameUtil;
-using SelbeRio.Interface;
-using SelbeRio.Interface.Data;
-using SelbeRio.Sound;
-using SelbeRio.Visual;
+using EduUtils;
+using EduUtils.GameUtil;
+using EduUtils.Interface;
+using EduUtils.Interface.Data;
+using EduUtils.Sound;
+using EduUtils.Visual;
 using UnityEngine;
 using Sequence = DG.Tweening.Sequence;
 
