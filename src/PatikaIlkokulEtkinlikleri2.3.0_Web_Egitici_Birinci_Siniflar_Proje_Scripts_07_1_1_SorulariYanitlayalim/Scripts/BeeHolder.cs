@@ -24,7 +24,7 @@ public class BeeHolder : MonoBehaviour
         minValue *= -1;
 
         float targetY = BOTTOM_OF_SCREEN + minValue;
-        float distance = Mathf.Abs(this.transform.position.y - minValue);
+        float distance = Mathf.Abs(this.transform.position.y - targetY);
         transform.DOMoveY(targetY, tc.calcTime(distance)).SetEase(Ease.Linear);
     }
 
