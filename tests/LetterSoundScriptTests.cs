@@ -15,17 +15,17 @@ public class LetterSoundScriptTests
         var play = new Play("LetterSoundScript");
         var sounds = new List<string>();
         Engine.SoundPlayed = s => sounds.Add(s.clip.name);
-        play.Wait(1);
+        play.Wait(2.5f);
         play.Click("relisten");
         Assert.Equal(new[] { Heard(play) }, sounds);
         for (int word = 0; word < 7; word++)
         {
-            if (word > 0) play.Wait(1);
             GameObject letter = Engine.Find(Heard(play));
             play.Click(letter.name);
-            play.Wait(2);
+            play.Wait(1.5f);
             Assert.Equal("fruitgood", letter.GetComponent<Animator>().state);
             Assert.Equal(1.5f, letter.transform.localScale.x, 2);
+            play.Wait(3);
         }
         Assert.Equal(GameEndType.Positive, play.Outcome);
         Assert.Equal(3, play.Lives);
@@ -35,12 +35,12 @@ public class LetterSoundScriptTests
     public void EachWrongLetterShrinksAndCostsALifeOnceAndNoLivesLoses()
     {
         var play = new Play("LetterSoundScript");
-        play.Wait(1);
+        play.Wait(2.5f);
         string[] wrong = Engine.Find("letters").GetComponentsInChildren<Transform>().Skip(1)
             .Select(t => t.name).Where(n => n != Heard(play)).ToArray();
         play.Click(wrong[0]);
         play.Click(wrong[0]);
-        play.Wait(2);
+        play.Wait(2.5f);
         Assert.Equal(2, play.Lives);
         Assert.Equal(0.8f, Engine.Find(wrong[0]).transform.localScale.x, 2);
         play.Click(wrong[1]);
