@@ -3,6 +3,8 @@
 // (clicking it again spins again) and opens the next slot; the pictures must go in the order of the set
 // (bugday, un, hamur, ekmek...). A slot left wrong when the next one is clicked costs a life and the set
 // starts over; a right set opens the lock and the next set comes.
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using EduUtils.GameUtil;
@@ -69,7 +71,7 @@ public static class ObjectCombinationSignScene
     }
 
     // a sequence of the sets, each a sequence of five pictures or words named by "names"
-    static ObjectSequence SetsOf(string name, float x, float y, System.Func<string[], System.Collections.Generic.IEnumerable<string>> names)
+    static ObjectSequence SetsOf(string name, float x, float y, Func<string[], IEnumerable<string>> names)
     {
         ObjectSequence sets = Kit.Object(name, x, y).AddComponent<ObjectSequence>();
         foreach (string[] set in Sets)
