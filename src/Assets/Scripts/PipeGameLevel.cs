@@ -182,7 +182,7 @@ public class PipeGameLevel : MonoBehaviour
                 }
             }
 
-            else if (route[i].elementType == PipeElement.PipeElementType.LINE)
+            else if (route[i].elementType == PipeElement.PipeElementType.LINE && i < route.Count - 1)
             {
                 if (angleZ >= -1 && angleZ <= 1)
                 {
