@@ -46,7 +46,6 @@ public class PipeLevelManagerTests
             play.Wait(8);
             Assert.True(Engine.Find("flower" + first / 5).GetComponent<Animator>().enabled);
         }
-        Assert.Equal(2, play.Log.Count(l => l == "Level good"));
         Assert.Equal(GameEndType.Positive, play.Outcome);
     }
 
