@@ -49,6 +49,7 @@ public static class FindIntrussScene
                 Kit.Sequence(GroupNames[g], 0, 0, game.Words[i].transform, Groups[g]);
             game.relistenButtons[i] = Kit.Button("listen" + n, 0, -1.5f, post);
         }
+        // the game ends after SentenceWords.Length - 1 intruders: the last word is there from the start
         game.SentenceWords = new GameObject[Sentence.Length];
         for (int i = 0; i < Sentence.Length; i++)
         {
