@@ -97,7 +97,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material;
         public int sortingOrder;
         public string sortingLayerName = "Default";

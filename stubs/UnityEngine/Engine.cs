@@ -255,7 +255,7 @@ namespace UnityEngine
         public static float deltaTime { get { return Engine.FrameTime; } }
     }
 
-    public enum KeyCode { A, D, S, W, UpArrow, DownArrow }
+    public enum KeyCode { D, S, W, UpArrow, DownArrow }
 
     public static class Input
     {
