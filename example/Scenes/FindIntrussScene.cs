@@ -8,18 +8,6 @@ using UnityEngine;
 
 public static class FindIntrussScene
 {
-    static readonly string[][] Groups =
-    {
-        new[] { "elma", "armut", "kiraz", "muz" },
-        new[] { "kedi", "at", "inek", "tavuk" },
-        new[] { "mavi", "mor", "pembe", "turuncu" },
-        new[] { "bir", "iki", "yedi", "on" },
-        new[] { "kalem", "defter", "kitap", "silgi" },
-        new[] { "etek", "ceket", "kazak", "mont" },
-        new[] { "araba", "tren", "tramvay", "taksi" },
-        new[] { "domates", "biber", "patates", "marul" },
-    };
-    static readonly string[] GroupNames = { "fruits", "animals", "colors", "numbers", "school", "clothes", "vehicles", "vegetables" };
     static readonly string[] Sentence = { "Bu", "sabah", "okula", "erken", "gittim" };
 
     public static MonoBehaviour Build()
@@ -31,9 +19,9 @@ public static class FindIntrussScene
         game.sentenceFx = Kit.Clip(string.Join(" ", Sentence), 2);
         game.goodFX = Kit.Effect("stars");
         game.badFX = Kit.Effect("smoke");
-        game.speechFX = new MultiDimensionalAudioclipArray[Groups.Length];
-        for (int g = 0; g < Groups.Length; g++)
-            game.speechFX[g] = new MultiDimensionalAudioclipArray { elements = Kit.Clips(Groups[g]) };
+        game.speechFX = new MultiDimensionalAudioclipArray[Kit.WordSets.Length];
+        for (int g = 0; g < Kit.WordSets.Length; g++)
+            game.speechFX[g] = new MultiDimensionalAudioclipArray { elements = Kit.Clips(Kit.WordSets[g]) };
         game.signsSequence = new Transform[4];
         game.Signs = new GameObject[4];
         game.Words = new ObjectSequence[4];
@@ -45,8 +33,8 @@ public static class FindIntrussScene
             game.signsSequence[i] = post;
             game.Signs[i] = Kit.Button("sign" + n, 0, 0, post);
             game.Words[i] = Kit.Sequence("words" + n, 0, 0, post);
-            for (int g = 0; g < Groups.Length; g++)
-                Kit.Sequence(GroupNames[g], 0, 0, game.Words[i].transform, Groups[g]);
+            for (int g = 0; g < Kit.WordSets.Length; g++)
+                Kit.Sequence(Kit.WordSetNames[g], 0, 0, game.Words[i].transform, Kit.WordSets[g]);
             game.relistenButtons[i] = Kit.Button("listen" + n, 0, -1.5f, post);
         }
         // the game ends after SentenceWords.Length - 1 intruders: the last word is there from the start

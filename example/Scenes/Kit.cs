@@ -29,6 +29,20 @@ public static class Scenes
 
 public static class Kit
 {
+    // eight sets of four words of one kind (FindIntruss, PaperRecognition)
+    public static readonly string[][] WordSets =
+    {
+        new[] { "elma", "armut", "kiraz", "muz" },
+        new[] { "kedi", "at", "inek", "tavuk" },
+        new[] { "mavi", "mor", "pembe", "turuncu" },
+        new[] { "bir", "iki", "yedi", "on" },
+        new[] { "kalem", "defter", "kitap", "silgi" },
+        new[] { "etek", "ceket", "kazak", "mont" },
+        new[] { "araba", "tren", "tramvay", "taksi" },
+        new[] { "domates", "biber", "patates", "marul" },
+    };
+    public static readonly string[] WordSetNames = { "fruits", "animals", "colors", "numbers", "school", "clothes", "vehicles", "vegetables" };
+
     public static GameObject Object(string name, float x, float y, Transform parent = null)
     {
         GameObject go = new GameObject(name);

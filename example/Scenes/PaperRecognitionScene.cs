@@ -6,18 +6,6 @@ using UnityEngine;
 
 public static class PaperRecognitionScene
 {
-    static readonly string[][] Sets =
-    {
-        new[] { "elma", "armut", "kiraz", "muz" },
-        new[] { "kedi", "at", "inek", "tavuk" },
-        new[] { "mavi", "mor", "pembe", "turuncu" },
-        new[] { "bir", "iki", "yedi", "on" },
-        new[] { "kalem", "defter", "kitap", "silgi" },
-        new[] { "etek", "ceket", "kazak", "mont" },
-        new[] { "araba", "tren", "tramvay", "taksi" },
-        new[] { "domates", "biber", "patates", "marul" },
-    };
-    static readonly string[] SetNames = { "fruits", "animals", "colors", "numbers", "school", "clothes", "vehicles", "vegetables" };
     static readonly string[] Lines = { "Ali okula gitti.", "Ayse kitap okudu.", "Kedi sut icti.", "Babam araba surdu.", "Annem elma aldi.", "Biz parka gittik." };
 
     public static MonoBehaviour Build()
@@ -32,8 +20,8 @@ public static class PaperRecognitionScene
             string n = (i + 1).ToString();
             game.blokSigns[i] = Kit.Button("sign" + n, -4.5f + 3 * i, 0, paper.transform);
             game.Words[i] = Kit.Sequence("words" + n, -4.5f + 3 * i, 0, paper.transform);
-            for (int s = 0; s < Sets.Length; s++)
-                Kit.Sequence(SetNames[s], 0, 0, game.Words[i].transform, Sets[s]);
+            for (int s = 0; s < Kit.WordSets.Length; s++)
+                Kit.Sequence(Kit.WordSetNames[s], 0, 0, game.Words[i].transform, Kit.WordSets[s]);
         }
         game.corectAnswerFX = Kit.Effect("stars");
         game.wrongAnswerFX = Kit.Effect("smoke");
