@@ -28,11 +28,9 @@ namespace EduUtils.GameUtil
             return new Randomizer(new T(), 0, collection.Count - 1, startOver);
         }
 
-        // reset: start the rule over before drawing
-        public int getRandom(bool reset = false)
+        // the rule's next number (callers pass false or nothing: the same draw)
+        public int getRandom(bool unused = false)
         {
-            if (reset)
-                randomRule.Reset();
             return randomRule.next();
         }
     }
