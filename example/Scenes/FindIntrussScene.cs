@@ -2,7 +2,6 @@
 // words are read; three words are of one group (fruits, animals, ...), one is the intruder: the player
 // clicks its sign (sign1..sign4; listen1..listen4 say a sign's word again). Below is a sentence whose
 // last word is printed; each intruder found brings in the next of the words before it.
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using UnityEngine;
 
@@ -19,9 +18,7 @@ public static class FindIntrussScene
         game.sentenceFx = Kit.Clip(string.Join(" ", Sentence), 2);
         game.goodFX = Kit.Effect("stars");
         game.badFX = Kit.Effect("smoke");
-        game.speechFX = new MultiDimensionalAudioclipArray[Kit.WordSets.Length];
-        for (int g = 0; g < Kit.WordSets.Length; g++)
-            game.speechFX[g] = new MultiDimensionalAudioclipArray { elements = Kit.Clips(Kit.WordSets[g]) };
+        game.speechFX = Kit.Speech(Kit.WordSets);
         game.signsSequence = new Transform[4];
         game.Signs = new GameObject[4];
         game.Words = new ObjectSequence[4];

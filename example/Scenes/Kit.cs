@@ -94,6 +94,12 @@ public static class Kit
         return names.Select(n => Clip(n)).ToArray();
     }
 
+    // the recordings of sets of words, a set a row, as the games' speechFX arrays hold them
+    public static MultiDimensionalAudioclipArray[] Speech(params string[][] sets)
+    {
+        return sets.Select(set => new MultiDimensionalAudioclipArray { elements = Clips(set) }).ToArray();
+    }
+
     // an effect prefab, kept out of the scene until a game instantiates it
     public static ParticleSystemCleaner Effect(string name, float duration = 1f)
     {

@@ -29,7 +29,7 @@ public static class ObjectCombinationSignScene
         game.goodFX = Kit.Clip("good");
         game.clickFX = Kit.Clip("click");
         game.badFX = Kit.Clip("bad");
-        game.speechFX = Sets.Select(s => new MultiDimensionalAudioclipArray { elements = Kit.Clips(s) }).ToArray();
+        game.speechFX = Kit.Speech(Sets);
         game.lifes = Kit.Lives(3);
         game.CorrectStarsFX = Kit.Effect("stars");
         game.badStarFX = Kit.Effect("smoke");

@@ -16,11 +16,7 @@ public static class PandaHoneyHuntingScene
         game.lifeHUD = Kit.Lives(3);
         game.goodFX = Kit.Clip("good");
         game.badFX = Kit.Clip("bad");
-        game.speechFX = new[]
-        {
-            new MultiDimensionalAudioclipArray { elements = Kit.Clips(Vowels) },
-            new MultiDimensionalAudioclipArray { elements = Kit.Clips(Consonants) }
-        };
+        game.speechFX = Kit.Speech(Vowels, Consonants);
         game.goodEffectPrefab = Kit.Effect("honey");
         game.badEffectPrefab = Kit.Effect("stings");
         game.pandaRightOutOfScreenX = 11;

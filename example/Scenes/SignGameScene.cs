@@ -15,11 +15,7 @@ public static class SignGameScene
         game.lifeHUD = Kit.Lives(3);
         game.goodFX = Kit.Clip("good");
         game.badFX = Kit.Clip("bad");
-        game.speechFX = new[]
-        {
-            new MultiDimensionalAudioclipArray { elements = Kit.Clips(Healthy) },
-            new MultiDimensionalAudioclipArray { elements = Kit.Clips(Junk) }
-        };
+        game.speechFX = Kit.Speech(Healthy, Junk);
         game.goodEffect = Kit.Effect("stars");
         game.badffect = Kit.Effect("smoke");
         // an empty bar: it grows to the right from its left end, and the head's target is its right end
