@@ -58,6 +58,15 @@ public class DecolorizeBearTests
     }
 
     [Fact]
+    public void ABottleBelowTheScreenCantBeClicked()
+    {
+        var play = new Play("DecolorizeBear");
+        play.Click("bottle1");
+        Assert.DoesNotContain("GOOD CLICK", play.Log);
+        Assert.DoesNotContain("BAD CLICK", play.Log);
+    }
+
+    [Fact]
     public void RelistenSaysTheSyllableAgain()
     {
         var play = new Play("DecolorizeBear");

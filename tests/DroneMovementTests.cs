@@ -51,5 +51,9 @@ public class DroneMovementTests
         Assert.Null(play.Outcome);
         play.Wait(5.5f);
         Assert.Equal(GameEndType.Negative, play.Outcome);
+        // it stays lost: the drone and the camera stop
+        play.Wait(12);
+        Assert.Equal(GameEndType.Negative, play.Outcome);
+        Assert.Single(play.Log, l => l.StartsWith("die: "));
     }
 }

@@ -32,6 +32,15 @@ public class PaperRecognitionTests
     }
 
     [Fact]
+    public void TheFirstPapersOddWordIsOfNoSet()
+    {
+        var play = new Play("PaperRecognition");
+        play.Wait(1.2f);
+        string odd = Enumerable.Range(1, 4).Select(i => "sign" + i).Except(Good(play)).Single();
+        Assert.DoesNotContain(play.Shown("words" + odd.Substring(4)), Kit.WordSetNames);
+    }
+
+    [Fact]
     public void AWrongWordStartsTheRoundAgainWithNoLine()
     {
         var play = new Play("PaperRecognition");

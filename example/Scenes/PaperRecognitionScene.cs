@@ -22,6 +22,9 @@ public static class PaperRecognitionScene
             game.Words[i] = Kit.Sequence("words" + n, -4.5f + 3 * i, 0, paper.transform);
             for (int s = 0; s < Kit.WordSets.Length; s++)
                 Kit.Sequence(Kit.WordSetNames[s], 0, 0, game.Words[i].transform, Kit.WordSets[s]);
+            // a word of no set, shown at the start: the first paper's fourth word is the odd one
+            Kit.Picture("gunes", 0, 0, game.Words[i].transform);
+            game.Words[i].setCurrentChildIndex(Kit.WordSets.Length);
         }
         game.corectAnswerFX = Kit.Effect("stars");
         game.wrongAnswerFX = Kit.Effect("smoke");

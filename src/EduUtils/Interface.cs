@@ -18,6 +18,7 @@ namespace EduUtils.Interface
         public void die(GameEndType type)
         {
             outcome = type;
+            enabled = false;
             Debug.Log("die: " + type);
         }
     }

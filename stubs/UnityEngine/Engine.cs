@@ -102,7 +102,7 @@ namespace UnityEngine
                     Send(b, "Start");
                 }
             Input.mouseDown = clicked != null;
-            if (clicked != null && clicked.inScene && clicked.activeInHierarchy && clicked.components.OfType<Collider2D>().Any(c => c.enabled))
+            if (clicked != null && clicked.inScene && clicked.activeInHierarchy && clicked.components.OfType<Collider2D>().Any(c => c.enabled) && OnScreen(Input.mousePosition))
                 foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
                     SendToObject(clicked, message);
             clicked = null;
@@ -130,6 +130,13 @@ namespace UnityEngine
                     b.awoken = true;
                     Send(b, "Awake");
                 }
+        }
+
+        // a click reaches only what the camera shows
+        static bool OnScreen(Vector3 mouse)
+        {
+            Camera cam = Camera.main;
+            return cam == null || mouse.x >= 0 && mouse.x <= cam.pixelWidth && mouse.y >= 0 && mouse.y <= cam.pixelHeight;
         }
 
         static bool Live(MonoBehaviour b)
