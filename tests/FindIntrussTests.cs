@@ -15,10 +15,11 @@ public class FindIntrussTests
     {
         var play = new Play("FindIntruss");
         var sentence = ((FindIntruss)play.Game).SentenceWords;
-        Assert.Equal(1, sentence.Count(w => w.transform.localScale.x == 1));
-        for (int round = 0; round < 4; round++)
+        Assert.All(sentence, w => Assert.Equal(0, w.transform.localScale.x));
+        for (int round = 0; round < sentence.Length; round++)
         {
             play.Wait(4.5f);
+            Assert.Null(play.Outcome);
             play.Click(Intruder(play));
             play.Wait(3);
         }

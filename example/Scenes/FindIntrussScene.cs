@@ -1,7 +1,7 @@
 // The host's part: the objects of FindIntruss's scene. Four signs come down one by one and their
 // words are read; three words are of one group (fruits, animals, ...), one is the intruder: the player
-// clicks its sign (sign1..sign4; listen1..listen4 say a sign's word again). Below is a sentence whose
-// last word is printed; each intruder found brings in the next of the words before it.
+// clicks its sign (sign1..sign4; listen1..listen4 say a sign's word again). Below is a sentence: each
+// intruder found brings in its next word, and the last one ends the game.
 using EduUtils.Visual;
 using UnityEngine;
 
@@ -34,13 +34,11 @@ public static class FindIntrussScene
                 Kit.Sequence(Kit.WordSetNames[g], 0, 0, game.Words[i].transform, Kit.WordSets[g]);
             game.relistenButtons[i] = Kit.Button("listen" + n, 0, -1.5f, post);
         }
-        // the game ends after SentenceWords.Length - 1 intruders: the last word is there from the start
         game.SentenceWords = new GameObject[Sentence.Length];
         for (int i = 0; i < Sentence.Length; i++)
         {
             game.SentenceWords[i] = Kit.Picture(Sentence[i], -5 + 2.5f * i, -4);
-            if (i < Sentence.Length - 1)
-                game.SentenceWords[i].transform.localScale = Vector3.zero;
+            game.SentenceWords[i].transform.localScale = Vector3.zero;
         }
         return game;
     }

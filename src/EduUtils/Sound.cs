@@ -38,7 +38,9 @@ namespace EduUtils.Sound
 
         public AudibleSound Play(SoundClip clip)
         {
-            AudibleSound sound = new AudibleSound(clip, speaker.AddComponent<AudioSource>());
+            // a source whose sound has ended plays the next one
+            AudioSource source = System.Array.Find(speaker.GetComponentsInChildren<AudioSource>(), s => !s.isPlaying);
+            AudibleSound sound = new AudibleSound(clip, source != null ? source : speaker.AddComponent<AudioSource>());
             sound.Play();
             return sound;
         }
@@ -79,7 +81,7 @@ namespace EduUtils.Sound
             source.clip = sound.clip;
         }
 
-        public bool isPlaying { get { return source.isPlaying; } }
+        public bool isPlaying { get { return source.clip == sound.clip && source.isPlaying; } }
 
         public float Length { get { return sound.clip.length; } }
 

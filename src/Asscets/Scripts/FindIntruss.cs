@@ -137,7 +137,7 @@ public class FindIntruss : EduUtils.Interface.MainGameScript
                 Invoke("DoStart", 3f);
                 existingItems.Clear();
                 
-                if (sentenceIndex >= SentenceWords.Length-1)
+                if (sentenceIndex >= SentenceWords.Length)
                 {
                     canInvoke = false;
                     canClick = false;

@@ -132,6 +132,8 @@ public class PipeGameLevel : MonoBehaviour
 
             var rot = route[i].transform.rotation;
             float angleZ = rot.eulerAngles.z;
+            if (angleZ > 359)
+                angleZ -= 360;
 
 
             if (route[i].elementType == PipeElement.PipeElementType.CURVE)
