@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -79,7 +78,7 @@ public class CreamSelectorGame : EduUtils.Interface.MainGameScript
             cream.transform.localScale = Vector3.zero;
         }
         //PrepareLetters
-        letterRandom = new Randomizer((Array)letters.children);
+        letterRandom = new Randomizer(letters.children);
 
         putQ();
     }
@@ -132,9 +131,9 @@ public class CreamSelectorGame : EduUtils.Interface.MainGameScript
 
         chosen[0] = (good.Count == 0)//if its lacking an Good asset we use first asset from list
             ? 0
-            : good[new Randomizer((IList)good).getRandom(false)];
+            : good[new Randomizer(good).getRandom(false)];
 
-        Randomizer badRand = new Randomizer((IList)bad);
+        Randomizer badRand = new Randomizer(bad);
 
         for (int i = 0; i < 3; i++)
         {

@@ -170,7 +170,7 @@ public class DecolorizeBear : EduUtils.Interface.MainGameScript
                 targetController.canBeClicked = false;
 
                 //bad special FX
-                var fx = (ParticleSystemCleaner)Instantiate(badEffectPrefab, target.transform.position , Quaternion.identity);
+                var fx = Instantiate(badEffectPrefab, target.transform.position , Quaternion.identity);
                 fx.transform.parent = target.transform;
 
                 if (lifeHUD.decreaseLifes() == 0)

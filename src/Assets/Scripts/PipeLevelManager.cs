@@ -59,7 +59,7 @@ public class PipeLevelManager : MainGameScript
     void showLevel()
     {
         currentEndObjectIndex = rndEndObject.getRandom(false);
-        startObjectSequence.setCurrentChildIndex((int)words[currentEndObjectIndex].CurrentChildIndex);
+        startObjectSequence.setCurrentChildIndex(words[currentEndObjectIndex].CurrentChildIndex);
         int startObjectPosIdx = rndStartObjectPosition.getRandom(false);
         startObjectTransform.position = startObjectPositions[startObjectPosIdx].position;
 

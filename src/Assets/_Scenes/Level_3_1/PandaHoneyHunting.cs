@@ -113,8 +113,8 @@ public class PandaHoneyHunting : MainGameScript
         {
             int targetIndex = System.Array.IndexOf(relistenButtons, target);
 
-            int currentBeehiveIndex = (int)symbols[targetIndex].CurrentChildIndex;
-            int currentSequenceIndex = (int)symbolSequences[targetIndex][currentBeehiveIndex].CurrentChildIndex;
+            int currentBeehiveIndex = symbols[targetIndex].CurrentChildIndex;
+            int currentSequenceIndex = symbolSequences[targetIndex][currentBeehiveIndex].CurrentChildIndex;
             
             if(reListenSound != null)
             {
@@ -253,8 +253,8 @@ public class PandaHoneyHunting : MainGameScript
             beehives[i].transform.DOMoveY(beehiveMoveDownYPos, beehiveMoveDownTime).SetEase(Ease.Linear);
             yield return new WaitForSeconds(beehiveMoveDownTime);
 
-            int _symbolIndex = (int)symbols[i].CurrentChildIndex;
-            int _symbolChildIndex = (int)symbolSequences[i][_symbolIndex].CurrentChildIndex;
+            int _symbolIndex = symbols[i].CurrentChildIndex;
+            int _symbolChildIndex = symbolSequences[i][_symbolIndex].CurrentChildIndex;
 
             reListenSound = sManager.Play(speechFXClip[_symbolIndex][_symbolChildIndex]);
             yield return new WaitForSeconds(reListenSound.Length);

@@ -123,12 +123,12 @@ public class SignGame : MainGameScript
             if (signs[targetIndex].isGood)
             {
                 _signsrootIndex = 0;
-                _signSubIndex = (int)signs[targetIndex].good.CurrentChildIndex;
+                _signSubIndex = signs[targetIndex].good.CurrentChildIndex;
             }
             else
             {
                 _signsrootIndex = 1;
-                _signSubIndex = (int)signs[targetIndex].bad.CurrentChildIndex;
+                _signSubIndex = signs[targetIndex].bad.CurrentChildIndex;
             }
 
 
@@ -275,12 +275,12 @@ public class SignGame : MainGameScript
             if (signs[i].isGood)
             {
                 _signsrootIndex = 0;
-                _signSubIndex = (int)signs[i].good.CurrentChildIndex;
+                _signSubIndex = signs[i].good.CurrentChildIndex;
             }
             else
             {
                 _signsrootIndex = 1;
-                _signSubIndex = (int)signs[i].bad.CurrentChildIndex;
+                _signSubIndex = signs[i].bad.CurrentChildIndex;
             }
 
             reListenSound = sManager.Play(speechFXClip[_signsrootIndex][_signSubIndex]);

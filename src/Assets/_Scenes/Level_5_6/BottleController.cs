@@ -75,7 +75,7 @@ public class BottleController : MonoBehaviour
             return;
         }
 
-        mainScript.RemoveSyllabeFromUsedList((int)bottleSyllabe.CurrentChildIndex);
+        mainScript.RemoveSyllabeFromUsedList(bottleSyllabe.CurrentChildIndex);
 
         Invoke("StartBottleMove", Random.Range(0f, maxWaitTimeUntilMoveStart));
     }

@@ -92,7 +92,7 @@ public class LettersConfig : MainGameScript
                 return;
             }
 
-            int letterSequenceIndex = (int)letters[letterIndex].CurrentChild.GetComponent<ObjectSequence>().CurrentChildIndex;
+            int letterSequenceIndex = letters[letterIndex].CurrentChild.GetComponent<ObjectSequence>().CurrentChildIndex;
 
             if (!isRollShowing)
             {
