@@ -29,7 +29,7 @@ public class ObjectCombinationSign : EduUtils.Interface.MainGameScript
     private Vector3[] initialPositions;
 
     private Vector3 goodSetInitialPosition;
-    private Vector3 LacatIntialPosition;
+    private Vector3 LacatInitialPosition;
 
     //returneaza lacatul si particulele cand ii corect
     public ParticleSystemCleaner CorrectStarsFX, badStarFX;
@@ -43,7 +43,7 @@ public class ObjectCombinationSign : EduUtils.Interface.MainGameScript
     [ReadOnly] public int Asked = 0;
 
     // incepe jocul cu o combinatie
-    private Randomizer godChildIndexRnd;
+    private Randomizer goodChildIndexRnd;
     [HideInInspector]public int goodChildIndex;
     private List<int> goodItems=new List<int>();
 
@@ -154,7 +154,7 @@ public class ObjectCombinationSign : EduUtils.Interface.MainGameScript
         if (canInvoke)
         {
             goodSetInitialPosition = GoodSet.transform.position;
-            LacatIntialPosition = lacat[0].transform.position;
+            LacatInitialPosition = lacat[0].transform.position;
 
             initialPositions = new Vector3[Setts.Length];
             for (int i = 0; i < Setts.Length; i++)
@@ -166,10 +166,10 @@ public class ObjectCombinationSign : EduUtils.Interface.MainGameScript
                 OnComplete(()=>{ canClick = true; });
 
             // Asigura-te ca goodItem sa nu e intalnit de doua ori cand se face o actualizare
-            godChildIndexRnd = new Randomizer(GoodSet.children, true);
+            goodChildIndexRnd = new Randomizer(GoodSet.children, true);
             do
             {
-                goodChildIndex = godChildIndexRnd.getRandom(false);
+                goodChildIndex = goodChildIndexRnd.getRandom(false);
             } 
             while (goodItems.Contains(goodChildIndex));
 
@@ -485,7 +485,7 @@ public class ObjectCombinationSign : EduUtils.Interface.MainGameScript
         }
 
         GoodSet.transform.position = goodSetInitialPosition;
-        lacat[0].transform.position = LacatIntialPosition;
+        lacat[0].transform.position = LacatInitialPosition;
         for (int i = 0; i < Setts.Length; i++)
         {
             Setts[i].transform.position = initialPositions[i];

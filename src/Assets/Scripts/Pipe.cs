@@ -18,7 +18,7 @@ public class Pipe : MonoBehaviour
     public PipeColliders[] colliders;
 
     // the first of this pipe's ends that touches other
-    public PipePathCollision getColision(BoxCollider2D other)
+    public PipePathCollision getCollision(BoxCollider2D other)
     {
         if (other == null)
             return null;

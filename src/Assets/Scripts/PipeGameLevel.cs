@@ -54,7 +54,7 @@ public class PipeGameLevel : MonoBehaviour
     {
         // first element to start
 
-        PipePathCollision firstPipeCollider = firstPipe.activePipe.getColision(startPoint.activePipe.getExitCollider(null, true));
+        PipePathCollision firstPipeCollider = firstPipe.activePipe.getCollision(startPoint.activePipe.getExitCollider(null, true));
         if (firstPipeCollider == null)
         {
             Debug.Log("Path terminates at first  pipe");
@@ -98,7 +98,7 @@ public class PipeGameLevel : MonoBehaviour
                 route.Add(collision.target.parentElement);
                 positionRoute.Add(collision.collider.transform.position);
                 if (collision.target.parentElement == lastPipe &&
-                    lastPipe.activePipe.getColision(endPoint.activePipe.getExitCollider(null, true)) != null)
+                    lastPipe.activePipe.getCollision(endPoint.activePipe.getExitCollider(null, true)) != null)
                 {
                     isComplete = true;
                     done = true;
@@ -247,7 +247,7 @@ public class PipeGameLevel : MonoBehaviour
     {
         foreach (GridPoint position in neighborPositions)
         {
-            PipePathCollision collision = grid[position.x][position.y].activePipe.getColision(lastCollider);
+            PipePathCollision collision = grid[position.x][position.y].activePipe.getCollision(lastCollider);
             if (collision != null)
                 return collision;
         }

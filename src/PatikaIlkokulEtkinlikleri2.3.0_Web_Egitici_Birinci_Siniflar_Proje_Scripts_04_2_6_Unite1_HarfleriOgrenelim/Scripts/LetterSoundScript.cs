@@ -27,7 +27,7 @@ public class LetterSoundScript : MainGameScript
     private Randomizer GoodLetterIndex;
     private Transform[] LetterInteract;
     private int goodIndex;
-    private List<int> DublicatedRange = new List<int>();
+    private List<int> DuplicatedRange = new List<int>();
     [ReadOnly]
     public int asked;
 
@@ -62,11 +62,11 @@ public class LetterSoundScript : MainGameScript
     {
         canClick = true;
         int currentIndex;
-        do{ currentIndex = WordsChildIndex.getRandom(false);}while(DublicatedRange.Contains(currentIndex));
-        DublicatedRange.Add(currentIndex);
+        do{ currentIndex = WordsChildIndex.getRandom(false);}while(DuplicatedRange.Contains(currentIndex));
+        DuplicatedRange.Add(currentIndex);
         Words.setCurrentChildIndex(currentIndex);
         LetterInteract = Letters[currentIndex].GetComponentsInChildren<Transform>();
-        StartCoroutine(Couritine());
+        StartCoroutine(ShowLetters());
         GoodLetterIndex = new Randomizer(LetterInteract,true);
         do{goodIndex = GoodLetterIndex.getRandom(false);}while(goodIndex == 0);
         Debug.Log("Good index: "+goodIndex);
@@ -105,7 +105,7 @@ public class LetterSoundScript : MainGameScript
         }
 
     }
-    private System.Collections.IEnumerator Couritine()
+    private System.Collections.IEnumerator ShowLetters()
     {
         for(int i = 1;i < LetterInteract.Length;i++)
         {

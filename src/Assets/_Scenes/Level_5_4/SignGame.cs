@@ -62,7 +62,7 @@ public class SignGame : MainGameScript
     private Randomizer badRandom;
     private Randomizer goodPositionRandom;
 
-    private List<ObjectSign> badClikcs;
+    private List<ObjectSign> badClicks;
 
     private Coroutine currentRoutine;
 
@@ -163,10 +163,10 @@ public class SignGame : MainGameScript
             }
             else
             {
-                if(!badClikcs.Contains(target))
+                if(!badClicks.Contains(target))
                 {
                     Instantiate(badffect, target.bad.transform.position, Quaternion.identity);
-                    badClikcs.Add(target);
+                    badClicks.Add(target);
                     Debug.Log("bad click!");
                     sManager.Play(badFXClip);
                     if (lifeHUD.decreaseLifes() == 0)
@@ -243,7 +243,7 @@ public class SignGame : MainGameScript
 
         Debug.Log("Good sign is:" + _goodIndex);
 
-        badClikcs = new List<ObjectSign>();
+        badClicks = new List<ObjectSign>();
 
         currentRoutine = StartCoroutine(showSigns());
 
@@ -254,7 +254,7 @@ public class SignGame : MainGameScript
     {
         float fallSpeed = 0.3f * signTimeScale;
         float shrinkSpeed = 0.2f * signTimeScale;
-        float growBouncekSpeed = 0.4f * signTimeScale;
+        float growBounceSpeed = 0.4f * signTimeScale;
 
         for (int i = 0; i < signs.Length; i++)
         {
@@ -266,7 +266,7 @@ public class SignGame : MainGameScript
             sign.transform.DOScaleY(0.8f, shrinkSpeed);
             yield return new WaitForSeconds(shrinkSpeed);
 
-            sign.transform.DOScaleY(1f, growBouncekSpeed).SetEase(Ease.OutBounce);
+            sign.transform.DOScaleY(1f, growBounceSpeed).SetEase(Ease.OutBounce);
 
 
             int _signsrootIndex;

@@ -17,10 +17,10 @@ public class HedgehogCircularMove : MonoBehaviour
     {
         thisTransform = transform;
 
-        MoveCircularry();
+        MoveCircularly();
     }
 
-    private void MoveCircularry()
+    private void MoveCircularly()
     {
         if (isEnd)
             return;
@@ -42,7 +42,7 @@ public class HedgehogCircularMove : MonoBehaviour
                 thisTransform.Rotate(Vector3.back, 90);
             }
 
-            MoveCircularry();
+            MoveCircularly();
         });
     }
 

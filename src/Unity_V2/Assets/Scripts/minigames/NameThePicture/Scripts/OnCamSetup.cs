@@ -20,15 +20,15 @@ public class OnCamSetup : MainGameScript
         initialCamPosition = Cam.transform.position;
         dronInitialPosition = dron.transform.position;
         foreach (var w in checkPointPositions)
-            w.gameObject.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += checkPoitnEnter;
+            w.gameObject.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += checkPointEnter;
     }
 
-    private void checkPoitnEnter(ColliderEventSystem eventTarget, Collider2D other)
+    private void checkPointEnter(ColliderEventSystem eventTarget, Collider2D other)
     {
         if (other.name != "DRONE")
             return;
 
-        eventTarget.TriggerEntered -= checkPoitnEnter;
+        eventTarget.TriggerEntered -= checkPointEnter;
 
         initialCamPosition = new Vector3(eventTarget.transform.position.x, eventTarget.transform.position.y, -10);
         Debug.Log("Enter in checkpoint");
