@@ -287,9 +287,7 @@ public class ZooArenaNewGameScript : MainGameScript {
                 {
                     Debug.Log("Bad Click");
                     sManager.Play(badFXClip);
-                    int l = lifes.decreaseLifes();
-
-                    if (l == 0)
+                    if (lifes.decreaseLifes() == 0)
                     {
                         canClick = false;
                         canInvoke = false;
@@ -378,13 +376,11 @@ public class ZooArenaNewGameScript : MainGameScript {
         int indexBlue = 0;
         int indexGreen = 0;
 
-        //3
         topCardChildIndex = new EduUtils.GameUtil.Randomizer(0, 19, true);
         indexBlue = topCardChildIndex.getRandom(false);
 
         topCardSequence.setCurrentChildIndex(indexBlue);
 
-        //4
         goodCardChildIndex = new EduUtils.GameUtil.Randomizer(bottomCardSequence[GoodPosition].children, true);
         do
         {
@@ -393,7 +389,6 @@ public class ZooArenaNewGameScript : MainGameScript {
 
         bottomCardSequence[GoodPosition].setCurrentChildIndex(indexGreen);
 
-        //5
         for (int i = 0; i < bottomCardSequence.Length; i++)
         {
             if (i != GoodPosition)
